@@ -92,7 +92,7 @@ namespace HexTileBoard
                 for (int j = 0; j < bbEffect.CurrentTechnique.Passes.Count; j++)
                 {
                     bbEffect.CurrentTechnique.Passes[j].Apply();
-                    Game.GraphicsDevice.DrawPrimitives(PrimitiveType.TriangleList, 0, vertexBuffers[t].VertexCount);
+                    Game.GraphicsDevice.DrawPrimitives(PrimitiveType.TriangleList, 0, vertexBuffers[t].VertexCount / 3);
                 }
             }
         }

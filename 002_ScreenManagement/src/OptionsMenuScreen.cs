@@ -109,7 +109,7 @@ namespace ScreenManagement
             // This screen gets its own content manager rather than the game's shared one.
             ContentManager content = new ContentManager(ScreenManager.Game.Services, "Content");
             spriteFont = content.Load<SpriteFont>("Fonts/gameFontSmall");
-            gradient = content.Load<Texture2D>("Textures/Screens/gradient");
+            gradient = content.Load<Texture2D>("Textures/Screens/Gradient");
         }
 
         /// <summary>
