@@ -18,17 +18,17 @@ namespace ScreenManagement
         private const float ZoomSpeed = 300.0f;     // Units per second.
         private const float TranslateSpeed = 150.0f; // Units per second.
 
-        private List<TileSimple> tiles;
+        internal List<TileSimple> tiles;
         private BoardSize boardSize;
         private bool[] isAI;
-        private PlayerIndex?[] controllers;
+        internal PlayerIndex?[] controllers;
 
         private Quadtree quadtree;
-        private SimpleCamera camera;
-        private Billboard billboard;
+        internal SimpleCamera camera;
+        internal Billboard billboard;
         private BasicEffect tileEffect;
         private Vector3 startPosition, startTarget;
-        private List<DynamicTextLine> textLines = new List<DynamicTextLine>();
+        internal List<DynamicTextLine> textLines = new List<DynamicTextLine>();
 
         /// <summary>
         /// The team that plays first, picked at random among the playing teams.
