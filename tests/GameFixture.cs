@@ -107,12 +107,17 @@ namespace Tests
         {
             fixture.Run(() =>
             {
-                foreach (GameScreen screen in Manager.GetScreens())
-                    Manager.RemoveScreen(screen);
-                Manager.AddScreen(new StartScreen(), null);
-                Frame();
+                Restart();
                 test();
             });
+        }
+
+        protected void Restart()
+        {
+            foreach (GameScreen screen in Manager.GetScreens())
+                Manager.RemoveScreen(screen);
+            Manager.AddScreen(new StartScreen(), null);
+            Frame();
         }
 
         protected void Frame(double seconds = 1 / 60.0)

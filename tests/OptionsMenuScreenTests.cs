@@ -109,6 +109,7 @@ namespace Tests
                 Press(PlayerIndex.Three, Buttons.A);
                 GameplayScreen gameplay = Assert.IsType<GameplayScreen>(Assert.Single(Manager.GetScreens()));
                 Assert.Equal(new PlayerIndex?[] { PlayerIndex.One, PlayerIndex.Three, null, null }, gameplay.controllers);
+                Assert.Contains(gameplay.firstPlayer, new[] { HexTileBoard.PlayerColor.Blue, HexTileBoard.PlayerColor.Red });
             });
         }
     }

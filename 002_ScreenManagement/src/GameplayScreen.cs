@@ -23,7 +23,7 @@ namespace ScreenManagement
         private bool[] isAI;
         internal PlayerIndex?[] controllers;
 
-        private Quadtree quadtree;
+        internal Quadtree quadtree;
         internal SimpleCamera camera;
         internal Billboard billboard;
         private BasicEffect tileEffect;
