@@ -18,6 +18,14 @@ namespace ScreenManagement
         private const float ZoomSpeed = 300.0f;     // Units per second.
         private const float TranslateSpeed = 150.0f; // Units per second.
 
+        /// <summary>
+        /// A tile's corners from its centre, drawn a little inside its radius so the tiles stand
+        /// apart.
+        /// </summary>
+        private static readonly Vector3[] HexCorners = Enumerable.Range(0, 6)
+            .Select(i => new Vector3((float)System.Math.Cos(MathHelper.ToRadians(30 + 60 * i)), 0, (float)System.Math.Sin(MathHelper.ToRadians(30 + 60 * i))) * BoardVariables.tileRadius * 0.95f)
+            .ToArray();
+
         internal List<TileSimple> tiles;
         private BoardSize boardSize;
         private bool[] isAI;
@@ -189,17 +197,11 @@ namespace ScreenManagement
                 foreach (TileSimple tile in visibleTiles)
                 {
                     Color color = TileColor(tile.Resource);
-                    Vector3[] corners = new Vector3[6];
-                    for (int i = 0; i < 6; i++)
-                    {
-                        float angle = MathHelper.ToRadians(30 + 60 * i);
-                        corners[i] = tile.Position + new Vector3((float)System.Math.Cos(angle), 0, (float)System.Math.Sin(angle)) * BoardVariables.tileRadius * 0.95f;
-                    }
                     for (int i = 1; i < 5; i++)
                     {
-                        vertices[vertexCount++] = new VertexPositionColor(corners[0], color);
-                        vertices[vertexCount++] = new VertexPositionColor(corners[i], color);
-                        vertices[vertexCount++] = new VertexPositionColor(corners[i + 1], color);
+                        vertices[vertexCount++] = new VertexPositionColor(tile.Position + HexCorners[0], color);
+                        vertices[vertexCount++] = new VertexPositionColor(tile.Position + HexCorners[i], color);
+                        vertices[vertexCount++] = new VertexPositionColor(tile.Position + HexCorners[i + 1], color);
                     }
                 }
                 tileEffect.View = camera.ViewMatrix;
