@@ -76,7 +76,7 @@ namespace Tests
         }
 
         [Fact]
-        public void OneLocalTeamGoesThroughTheLoadingScreenToTheBoard()
+        public void OneLocalTeamOrOnlyAITeamsGoThroughTheLoadingScreenToTheBoard()
         {
             Run(() =>
             {
@@ -88,6 +88,14 @@ namespace Tests
                 // The loading screen has exited every other screen.
                 GameplayScreen gameplay = Assert.IsType<GameplayScreen>(Assert.Single(Manager.GetScreens()));
                 Assert.Equal(new PlayerIndex?[] { PlayerIndex.Four, null, null, null }, gameplay.controllers);
+
+                Restart();
+                OpenOptions(PlayerIndex.One);
+                Select(0);
+                Select(1);
+                Select(4);
+                gameplay = Assert.IsType<GameplayScreen>(Assert.Single(Manager.GetScreens()));
+                Assert.Equal(new PlayerIndex?[] { null, null, null, null }, gameplay.controllers);
             });
         }
 
@@ -104,6 +112,11 @@ namespace Tests
                 Press(PlayerIndex.Three, Buttons.B);
                 Assert.Same(options, Top);
                 Assert.Null(Field<PlayerIndex?>(options, "blueIndex"));
+
+                // B still held on the frame after it cancels leaves the options screen open.
+                Press(Keys.Enter);
+                Hold(2 / 60.0, PlayerIndex.One, Buttons.B);
+                Assert.Same(options, Top);
 
                 Press(Keys.Enter);
                 Press(PlayerIndex.Three, Buttons.A);

@@ -28,6 +28,13 @@ namespace ScreenManagement
         {
         }
 
+        /// <summary>
+        /// Called as the screen is removed.
+        /// </summary>
+        public virtual void UnloadContent()
+        {
+        }
+
         public virtual void Update(GameTime gameTime, bool otherScreenHasFocus, bool coveredByOtherScreen)
         {
             IsActive = !otherScreenHasFocus;

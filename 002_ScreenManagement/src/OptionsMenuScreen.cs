@@ -52,6 +52,7 @@ namespace ScreenManagement
         private PlayerIndex? yellowIndex = null;
 
         SpriteBatch spriteBatch;
+        ContentManager content;
         SpriteFont spriteFont;
         Texture2D gradient;
         /// <summary>
@@ -106,10 +107,16 @@ namespace ScreenManagement
         {
             base.LoadContent();
             spriteBatch = new SpriteBatch(ScreenManager.GraphicsDevice);
-            // This screen gets its own content manager rather than the game's shared one.
-            ContentManager content = new ContentManager(ScreenManager.Game.Services, "Content");
+            // This screen gets its own content manager rather than the game's shared one, and
+            // unloads it when the screen is removed.
+            content = new ContentManager(ScreenManager.Game.Services, "Content");
             spriteFont = content.Load<SpriteFont>("Fonts/gameFontSmall");
             gradient = content.Load<Texture2D>("Textures/Screens/Gradient");
+        }
+
+        public override void UnloadContent()
+        {
+            content.Unload();
         }
 
         /// <summary>
@@ -324,9 +331,9 @@ namespace ScreenManagement
             if (loadGame)
             {
 
-            // With exactly one local team, no pairing is needed: that team plays with the
-            // controller that pressed Start.
-            if (numLocalPlayers == 1)
+            // With exactly one local team, or only AI teams, no pairing is needed: a local team
+            // plays with the controller that pressed Start.
+            if (numLocalPlayers == 1 || numLocalPlayers == 0 && numAIPlayers > 0)
             {
                 // Check number of players
                 // If there's 1, look for the index of the player you need.
@@ -415,8 +422,8 @@ namespace ScreenManagement
 
         /// <summary>
         /// Left and right step the selected entry backwards and forwards. Selecting an entry only
-        /// steps forwards, through the handlers above. Back is read from the held state, not from a
-        /// new press.
+        /// steps forwards, through the handlers above. Back needs a new press, so a button still held
+        /// from cancelling a pairing prompt does not leave the screen too.
         /// </summary>
         public override void HandleInput(GameTime _gameTime, InputState input)
         {
@@ -526,9 +533,9 @@ namespace ScreenManagement
 
                 SetMenuEntryText();
             }
-            else if (input.CurrentKeyboardStates[(int)ControllingPlayer.Value].IsKeyDown(Keys.Back) ||
-                     input.CurrentGamePadStates[(int)ControllingPlayer.Value].IsButtonDown(Buttons.B) ||
-                     input.CurrentGamePadStates[(int)ControllingPlayer.Value].IsButtonDown(Buttons.Back))
+            else if (input.IsNewKeyPress(Keys.Back, ControllingPlayer.Value) ||
+                     input.IsNewButtonPress(Buttons.B, ControllingPlayer.Value) ||
+                     input.IsNewButtonPress(Buttons.Back, ControllingPlayer.Value))
             {
                 ExitScreen();
             }

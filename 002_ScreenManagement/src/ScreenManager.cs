@@ -81,6 +81,8 @@ namespace ScreenManagement
 
         public void RemoveScreen(GameScreen screen)
         {
+            if (isContentLoaded)
+                screen.UnloadContent();
             screens.Remove(screen);
         }
 
