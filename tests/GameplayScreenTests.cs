@@ -58,6 +58,7 @@ namespace Tests
                     Frame(0.5);
                 Assert.True(announcement.Position.Y < start.Y);
                 Assert.InRange(announcement.AlphaValue, 0.01f, 0.99f);
+                Assert.Equal((byte)(announcement.AlphaValue * 255), announcement.Color.A);
                 for (int i = 0; i < 3; i++)
                     Frame(0.5);
                 Assert.Empty(gameplay.textLines);
@@ -106,6 +107,28 @@ namespace Tests
                 SetGamePad(PlayerIndex.One, new GamePadState());
                 Assert.Equal(ContainmentType.Contains, BoardVariables.boundingSphere.Contains(camera.CameraTarget));
                 Assert.InRange(camera.CameraTarget.X, BoardVariables.boundingSphere.Radius - 3, BoardVariables.boundingSphere.Radius);
+
+                // A split-screen camera keeps its narrower view while a zoom eases.
+                SimpleCamera half = new SimpleCamera();
+                half.Create(startPosition, startTarget, Game.GraphicsDevice.Viewport, SimpleCamera.ViewportLocation.TopHalf);
+                float yScale = half.ProjectionMatrix.M22;
+                half.Zoom(100);
+                half.Update(new GameTime(TimeSpan.Zero, TimeSpan.FromMilliseconds(16)));
+                Assert.NotEqual(half.DesiredPosition, half.CameraPosition);
+                Assert.Equal(yScale, half.ProjectionMatrix.M22, 3);
+            });
+        }
+
+        [Fact]
+        public void AFadeStopsOnItsEndValue()
+        {
+            Run(() =>
+            {
+                DynamicTextLine line = new DynamicTextLine("Half", Vector2.Zero, Manager.Font, Color.White, 1f, -0.001f, 0, 0.5f, 5000, DynamicTextLine.OriginType.Mid);
+                for (int i = 0; i < 60; i++)
+                    line.Update(new GameTime(TimeSpan.Zero, TimeSpan.FromMilliseconds(16)));
+                Assert.Equal(0.5f, line.AlphaValue);
+                Assert.Equal(127, line.Color.A);
             });
         }
 

@@ -123,7 +123,9 @@ namespace HexTileBoard
                 vertices[vertCount++] = new VertexPositionTexture(new Vector3(positions[i].Position.X, positions[i].Position.Y + BoardVariables.billboardElevation, positions[i].Position.Z), new Vector2(1f, 1f));
                 vertices[vertCount++] = new VertexPositionTexture(new Vector3(positions[i].Position.X, positions[i].Position.Y + BoardVariables.billboardElevation, positions[i].Position.Z), new Vector2(0f, 1f));
             }
-            // The earlier buffer for this type is overwritten here without being disposed.
+            // The earlier buffer for this type is disposed before it is replaced.
+            if (this.vertexBuffers[resourceType] != null)
+                this.vertexBuffers[resourceType].Dispose();
             this.vertexBuffers[resourceType] = new VertexBuffer(this.Game.GraphicsDevice, typeof(VertexPositionTexture), vertices.Length, BufferUsage.WriteOnly);
             this.vertexBuffers[resourceType].SetData<VertexPositionTexture>(vertices);
         }

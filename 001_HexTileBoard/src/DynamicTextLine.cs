@@ -161,15 +161,17 @@ namespace HexTileBoard
 			if (this.LifeExpired > ScrollStartTime && this.LifeExpired < ScrollEndTime)
 				this.Position += this.ScrollDirection * (ScrollSpeed * gameTime.ElapsedGameTime.Milliseconds);
 
-			// The fade runs from its start time until the alpha lands exactly on the end value.
-			// Clamping to 0..1 makes that happen once the rate carries alpha past the end value
-			// toward that bound.
+			// The fade runs from its start time until the alpha lands exactly on the end value:
+			// a step that reaches or passes the end value stops on it.
 			if (this.AlphaValue != this.AlphaFadeEndValue &&
 				this.LifeExpired >= this.AlphaFadeStartTime)
 			{
+				float alphaBefore = this.AlphaValue;
 				this.AlphaValue += this.AlphaFadeRate * gameTime.ElapsedGameTime.Milliseconds;
+				if ((alphaBefore - this.AlphaFadeEndValue) * (this.AlphaValue - this.AlphaFadeEndValue) <= 0)
+					this.AlphaValue = this.AlphaFadeEndValue;
 				this.AlphaValue = MathHelper.Clamp(this.AlphaValue, 0, 1);
-				this.Color.A *= (byte)(this.AlphaValue);
+				this.Color.A = (byte)(this.AlphaValue * 255);
 			}
 		}
 

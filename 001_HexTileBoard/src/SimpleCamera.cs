@@ -137,9 +137,9 @@ namespace HexTileBoard
                 case ViewportLocation.BottomHalf:
                     this.customViewport = p_viewport;
                     this.customViewport.Height /= 2;
-                    // The lower half starts one pixel below the halved height. For a 1280x720
-                    // input: Height 360, Y 361, aspect 1280/360 ≈ 3.56.
-                    this.customViewport.Y = this.customViewport.Height + 1;
+                    // The lower half starts at the halved height. For a 1280x720 input: Height
+                    // 360, Y 360, aspect 1280/360 ≈ 3.56.
+                    this.customViewport.Y = this.customViewport.Height;
                     this.ScreenSize = new Vector2(customViewport.Width, customViewport.Height);
                     // Every split layout uses half the full-screen field of view; only FullScreen
                     // keeps PiOver4.
@@ -148,7 +148,7 @@ namespace HexTileBoard
                 case ViewportLocation.BottomLeft:
                     this.customViewport = p_viewport;
                     this.customViewport.Height /= 2;
-                    this.customViewport.Y = this.customViewport.Height + 1;
+                    this.customViewport.Y = this.customViewport.Height;
                     this.customViewport.Width /= 2;
                     this.customViewport.X = 0;
                     this.ScreenSize = new Vector2(customViewport.Width, customViewport.Height);
@@ -157,11 +157,11 @@ namespace HexTileBoard
                 case ViewportLocation.BottomRight:
                     this.customViewport = p_viewport;
                     this.customViewport.Height /= 2;
-                    this.customViewport.Y = this.customViewport.Height + 1;
+                    this.customViewport.Y = this.customViewport.Height;
                     this.customViewport.Width /= 2;
-                    // The right quarter starts one pixel past the halved width. For a width of
-                    // 1280: Width 640, X 641.
-                    this.customViewport.X = this.customViewport.Width + 1;
+                    // The right quarter starts at the halved width. For a width of 1280: Width
+                    // 640, X 640.
+                    this.customViewport.X = this.customViewport.Width;
                     this.ScreenSize = new Vector2(customViewport.Width, customViewport.Height);
                     this.projectionMatrix = Matrix.CreatePerspectiveFieldOfView(fieldOfView / 2, aspectRatio, nearPlaneDistance, farPlaneDistance);
                     break;
@@ -188,7 +188,7 @@ namespace HexTileBoard
                     this.customViewport = p_viewport;
                     this.customViewport.Height /= 2;
                     this.customViewport.Width /= 2;
-                    this.customViewport.X = this.customViewport.Width + 1;
+                    this.customViewport.X = this.customViewport.Width;
                     this.ScreenSize = new Vector2(customViewport.Width, customViewport.Height);
                     this.projectionMatrix = Matrix.CreatePerspectiveFieldOfView(fieldOfView / 2, aspectRatio, nearPlaneDistance, farPlaneDistance);
                     break;
@@ -305,10 +305,10 @@ namespace HexTileBoard
                 if (CameraPosition.Y != DesiredPosition.Y)
                 {
                     // While height is still changing, the far plane tracks height plus
-                    // cameraFarAdjustment and the field of view is always the full one. The check
-                    // comes after the snap, so the frame that lands on the desired height keeps
-                    // the previous projection.
-                    this.projectionMatrix = Matrix.CreatePerspectiveFieldOfView(fieldOfView, aspectRatio, nearPlaneDistance, CameraPosition.Y + BoardVariables.cameraFarAdjustment);
+                    // cameraFarAdjustment, and the field of view stays the one Create chose (read
+                    // back from the projection's Y scale). The check comes after the snap, so the
+                    // frame that lands on the desired height keeps the previous projection.
+                    this.projectionMatrix = Matrix.CreatePerspectiveFieldOfView(2 * (float)Math.Atan(1 / this.projectionMatrix.M22), aspectRatio, nearPlaneDistance, CameraPosition.Y + BoardVariables.cameraFarAdjustment);
                 }
 
                 // Do the lerping for the camera target.
