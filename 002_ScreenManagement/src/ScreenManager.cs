@@ -81,9 +81,9 @@ namespace ScreenManagement
 
         public void RemoveScreen(GameScreen screen)
         {
-            if (isContentLoaded)
+            // A screen exited twice in one frame is unloaded once.
+            if (screens.Remove(screen) && isContentLoaded)
                 screen.UnloadContent();
-            screens.Remove(screen);
         }
 
         public GameScreen[] GetScreens()
